@@ -4,6 +4,8 @@ namespace DynamicDecoratorAOP.Windsor
 {
     public partial class AOPWindsorContainer : AOPContainer
     {
+        private IWindsorContainer container;
+
         public AOPWindsorContainer(IWindsorContainer windsorcontainer)
         {
             container = windsorcontainer;
