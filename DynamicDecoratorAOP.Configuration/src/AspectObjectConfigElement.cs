@@ -139,14 +139,12 @@ namespace DynamicDecoratorAOP.Configuration
 		protected override bool SerializeElement(
             System.Xml.XmlWriter writer, bool serializeCollectionKey)
 		{
-			bool ret = base.SerializeElement(writer, serializeCollectionKey);
-			return ret;
+			return base.SerializeElement(writer, serializeCollectionKey);
 		}
 
 		protected override bool IsModified()
 		{
-			bool ret = base.IsModified();
-			return ret;
+			return base.IsModified();
 		}
     }
 }

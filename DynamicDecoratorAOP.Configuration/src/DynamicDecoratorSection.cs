@@ -22,9 +22,7 @@ namespace DynamicDecoratorAOP.Configuration
             {
                 // The base class creates this collection for the section, so an empty
                 // objectTemplates element still gives a collection rather than null.
-                AspectObjectsCollection objectTemplates = (AspectObjectsCollection)
-                    base["objectTemplates"];
-                return objectTemplates;
+                return (AspectObjectsCollection)base["objectTemplates"];
             }
         }
     }
